@@ -130,7 +130,7 @@ namespace Zentevo.Voyager.Ppc
 				APPNAME // Zentevo.Tools.PDA.QRegistry.AppName
 				);
 
-			InitializeFromRegistry(Zentevo.Tools.PDA.QRegistry.QMode.read);
+			InitializeFromRegistry(Zentevo.Tools.PDA.QRegistry.QMode.Read);
 			InitializeIcons();
 			InitializeListViewContextMenu();
 			InitializeMenuChecks();
@@ -776,7 +776,7 @@ namespace Zentevo.Voyager.Ppc
 			}
             
 			// write settings to the registry
-			InitializeFromRegistry(Zentevo.Tools.PDA.QRegistry.QMode.write);
+			InitializeFromRegistry(Zentevo.Tools.PDA.QRegistry.QMode.Write);
 		}
 		
 		void AboutMenuItem_Click(object sender, EventArgs e)
