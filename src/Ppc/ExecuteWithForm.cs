@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Drawing;
 
 using Zentevo.Tools.PDA;
+using Shortcut = Zentevo.Tools.PDA.Shortcut;
 
 namespace Zentevo.Voyager.Ppc
 {
@@ -362,7 +363,7 @@ namespace Zentevo.Voyager.Ppc
 			this.QuotationMarksCheckBox.Location = new System.Drawing.Point(112, 62);
 			this.QuotationMarksCheckBox.Size = new System.Drawing.Size(120, 20);
 			this.QuotationMarksCheckBox.Text = "Quotation &marks";
-			this.QuotationMarksCheckBox.CheckStateChanged += new System.EventHandler(this.QuotationMarksCheckBox_CheckStateChanged);
+			this.QuotationMarksCheckBox.CheckedChanged += new System.EventHandler(this.QuotationMarksCheckBox_CheckStateChanged);
 			// 
 			// UpdateApplicationButton
 			// 

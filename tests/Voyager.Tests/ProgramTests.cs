@@ -85,7 +85,7 @@ namespace Zentevo.Voyager.Tests
 						Box(options, "&Keep file time").CheckState.ToString(),
 						Box(options, "&Ask before closing").CheckState.ToString(),
 						AllControls(options).OfType<TextBox>().Single().Text };
-					options.DialogResult = DialogResult.Cancel;
+					options.Menu.MenuItems[0].PerformClick();
 				});
 				Assert.Equal(new string[] { "Checked", "Checked", "Unchecked", @"\tmp" }, shown);
 			}
