@@ -65,8 +65,8 @@ namespace Zentevo.Tools.PDA
 		{
 			this.Columns.Clear();
 			this.Columns.Add("Name", 100, HorizontalAlignment.Left);
-			this.Columns.Add("Size", 60, HorizontalAlignment.Right);
-			this.Columns.Add("Last change", 80, HorizontalAlignment.Left);
+			this.Columns.Add("Size", 100, HorizontalAlignment.Right);
+			this.Columns.Add("Last change", 120, HorizontalAlignment.Left);
 			if(this._showAttrColumn)
 				this.Columns.Add("Attributes", 40, HorizontalAlignment.Left);
 		}
