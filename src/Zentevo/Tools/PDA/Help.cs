@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.Windows.Forms;
 
 namespace Zentevo.Tools.PDA
 {
@@ -18,18 +16,7 @@ namespace Zentevo.Tools.PDA
 
 		public void Open()
 		{
-			string path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, this._helpFile);
-			try
-			{
-				ProcessStartInfo info = new ProcessStartInfo(path);
-				info.UseShellExecute = true;
-				Process.Start(info);
-			}
-			catch(Exception ex)
-			{
-				MessageBox.Show("Cannot open " + path + ": " + ex.Message, "Help",
-					MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
-			}
+			Zentevo4CF.OpenApplication(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, this._helpFile), string.Empty);
 		}
 	}
 }
