@@ -153,13 +153,13 @@ namespace Zentevo.Voyager.Ppc
 
 		private int FileListControlWidth
 		{
-			get{return this.Width;}
+			get{return this.ClientSize.Width;}
 		}
 		private int FileListControlHeight
 		{
 			// Leaves room for the combo box and the status bar, plus one pixel for the overlap set
 			// in OnLoad.
-			get{return this.Height - UrlHistoryComboBox.Height  - this.TheStatusBar.Height + 1;}
+			get{return this.ClientSize.Height - UrlHistoryComboBox.Height  - this.TheStatusBar.Height + 1;}
 		}
 		private void SetFileListControlSize()
 		{
@@ -182,9 +182,9 @@ namespace Zentevo.Voyager.Ppc
 			ActionButton.Top = this.ClientRectangle.Top;
 			ActionButton.Height = this.UrlHistoryComboBox.Height;
 			ToUpperDirectoryButton.Height = this.UrlHistoryComboBox.Height;
-			UrlHistoryComboBox.Width = this.Width - this.ToUpperDirectoryButton.Width - this.ActionButton.Width;
-			ActionButton.Left = this.Width - this.ActionButton.Width;
-			ToUpperDirectoryButton.Left = this.Width - this.ActionButton.Width - this.ToUpperDirectoryButton.Width;
+			UrlHistoryComboBox.Width = this.ClientSize.Width - this.ToUpperDirectoryButton.Width - this.ActionButton.Width;
+			ActionButton.Left = this.ClientSize.Width - this.ActionButton.Width;
+			ToUpperDirectoryButton.Left = this.ClientSize.Width - this.ActionButton.Width - this.ToUpperDirectoryButton.Width;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -36,6 +37,12 @@ namespace Zentevo.Voyager.Tests
 			using(MainWindow window = MainWindow.Start())
 			{
 				Assert.Equal(@"\", window.FileList.CurrentDirectory);
+				// the list fills the client area between the combo box and the status bar
+				Rectangle client = window.Form.ClientRectangle;
+				Assert.True(client.Contains(window.FileList.Bounds));
+				Assert.Equal(window.StatusBar.Top, window.FileList.Bottom);
+				Assert.True(client.Contains(window.UpButton.Bounds));
+				Assert.Equal(client.Right, window.ActionButton.Right);
 				Assert.Empty(Choose(window, dir));
 				Assert.Equal(dir, window.FileList.CurrentDirectory);
 				Assert.Equal(new[] { "a", "l.lnk" }, Names(window));
