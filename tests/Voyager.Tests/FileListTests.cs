@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 
@@ -66,6 +68,44 @@ namespace Zentevo.Voyager.Tests
 			}
 			using(MainWindow window = MainWindow.Start(false))
 				Assert.Equal(new[] { "f.txt" }, Names(window));
+		}
+
+		[Fact]
+		public void ExecuteOpensADocumentInTheOpenerAndStartsAShortcutWithItsArguments()
+		{
+			string dir = MainWindow.TempDir(), unix = dir.Replace('\\', '/');
+			// the desktop's opener and a program, each writing down what it was given
+			System.IO.File.WriteAllText(unix + "/xdg-open", "#!/bin/sh\nprintf '%s|' \"$@\" > " + unix + "/opened\n");
+			System.IO.File.WriteAllText(unix + "/prog", "#!/bin/sh\nprintf '%s|' \"$@\" > " + unix + "/ran\n");
+			Process.Start("chmod", "+x " + unix + "/xdg-open " + unix + "/prog").WaitForExit();
+			System.IO.File.WriteAllText(unix + "/my doc.txt", "x");
+			string line = "\"" + dir + "\\prog\" -x \"two words\"";
+			System.IO.File.WriteAllText(unix + "/p.lnk", line.Length + "#" + line);
+			System.IO.File.WriteAllText(unix + "/broken.lnk", "10#\\missing");
+			string path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", unix + ":" + path);
+			try
+			{
+				using(MainWindow window = MainWindow.Start())
+				{
+					window.FileList.CurrentDirectory = dir;
+					foreach(string name in new[] { "my doc.txt", "p.lnk" })
+					{
+						window.Select(name);
+						Assert.Empty(Modal.Answer(window.ActionButton.PerformClick));
+					}
+					window.Select("broken.lnk");
+					Assert.StartsWith("Cannot open \\missing", Modal.Answer(window.ActionButton.PerformClick, Modal.Result(DialogResult.OK)).Single());
+				}
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("PATH", path);
+			}
+			for(int wait = 0; wait < 50 && !(System.IO.File.Exists(unix + "/opened") && System.IO.File.Exists(unix + "/ran")); wait++)
+				Thread.Sleep(100);
+			Assert.Equal(unix + "/my doc.txt|", System.IO.File.ReadAllText(unix + "/opened"));
+			Assert.Equal("-x|two words|", System.IO.File.ReadAllText(unix + "/ran"));
 		}
 
 		[Fact]

@@ -312,8 +312,9 @@ namespace Zentevo.Tools.PDA
 		}
 
 		/// <summary>
-		/// Enters a directory, follows a shortcut (.lnk) to its target, opens a .url, and executes
-		/// or opens any other file. The item is a name in the current directory, or a full path.
+		/// Enters a directory, follows a shortcut (.lnk) to its target with its arguments, opens a
+		/// .url, and executes or opens any other file. The item is a name in the current directory,
+		/// or a full path.
 		/// </summary>
 		public void DoItemAction(string item, bool inCurrentDirectory)
 		{
@@ -323,11 +324,11 @@ namespace Zentevo.Tools.PDA
 				this.CurrentDirectory = path;
 			else if(extension == "LNK")
 			{
-				string target = Shortcut.GetTarget(path);
+				string target = Shortcut.GetTarget(path, out string arguments);
 				if(Directory.IsDir(target))
 					this.CurrentDirectory = target;
 				else
-					Zentevo4CF.OpenApplication(target, string.Empty);
+					Zentevo4CF.OpenApplication(target, arguments);
 			}
 			else if(extension == "URL")
 				Zentevo4CF.OpenApplication(Shortcut.GetTargetURL(path), string.Empty);

@@ -5,18 +5,27 @@ namespace Zentevo.Tools.PDA
 	/// </summary>
 	public class Shortcut
 	{
-		/// <summary>
-		/// A .lnk file holds one line, "count#target", with the target possibly quoted; arguments
-		/// after a quoted target are left out.
-		/// </summary>
 		public static string GetTarget(string lnkFile)
+		{
+			return GetTarget(lnkFile, out _);
+		}
+
+		/// <summary>
+		/// A .lnk file holds one line, "count#target", with the target possibly quoted; the text after
+		/// a quoted target is its arguments.
+		/// </summary>
+		public static string GetTarget(string lnkFile, out string arguments)
 		{
 			string line = System.IO.File.ReadAllText(lnkFile).Trim();
 			string target = line.Substring(line.IndexOf('#') + 1).Trim();
+			arguments = string.Empty;
 			if(target.StartsWith("\""))
 			{
 				int end = target.IndexOf('"', 1);
-				return end == -1 ? target.Substring(1) : target.Substring(1, end - 1);
+				if(end == -1)
+					return target.Substring(1);
+				arguments = target.Substring(end + 1).Trim();
+				return target.Substring(1, end - 1);
 			}
 			return target;
 		}

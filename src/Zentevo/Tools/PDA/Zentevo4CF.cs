@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Windows.Forms;
 
@@ -14,11 +15,20 @@ namespace Zentevo.Tools.PDA
 			try
 			{
 				// A device path of an existing file is handed on as this machine's path.
-				if(System.IO.File.Exists(executable))
+				bool exists = System.IO.File.Exists(executable);
+				if(exists)
 					executable = new System.IO.FileInfo(executable).FullName;
 				ProcessStartInfo info = new ProcessStartInfo(executable, parameters);
 				info.UseShellExecute = true;
-				Process.Start(info);
+				try
+				{
+					Process.Start(info);
+				}
+				// Mono starts a program itself, but hands no document or URL to the desktop's opener.
+				catch(Win32Exception) when(exists || (Uri.TryCreate(executable, UriKind.Absolute, out Uri uri) && !uri.IsFile))
+				{
+					Process.Start("xdg-open", "\"" + executable + "\"");
+				}
 			}
 			catch(Exception ex)
 			{
