@@ -334,6 +334,7 @@ namespace Zentevo.Voyager.Ppc
 			// 
 			this.ChangeDirectoryButton.Location = new System.Drawing.Point(200, 112);
 			this.ChangeDirectoryButton.Size = new System.Drawing.Size(24, 20);
+			this.ChangeDirectoryButton.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
 			this.ChangeDirectoryButton.Text = "!";
 			this.ChangeDirectoryButton.Click += new System.EventHandler(this.ChangeDirectoryButton_Click);
 			// 
@@ -341,6 +342,7 @@ namespace Zentevo.Voyager.Ppc
 			// 
 			this.ChangeToUpperDirectoryButton.Location = new System.Drawing.Point(200, 136);
 			this.ChangeToUpperDirectoryButton.Size = new System.Drawing.Size(24, 20);
+			this.ChangeToUpperDirectoryButton.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
 			this.ChangeToUpperDirectoryButton.Text = "..";
 			this.ChangeToUpperDirectoryButton.Click += new System.EventHandler(this.ChangeToUpperDirectoryButton_Click);
 			// 
@@ -348,6 +350,7 @@ namespace Zentevo.Voyager.Ppc
 			// 
 			this.AddApplicationButton.Location = new System.Drawing.Point(200, 160);
 			this.AddApplicationButton.Size = new System.Drawing.Size(24, 20);
+			this.AddApplicationButton.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
 			this.AddApplicationButton.Text = "+";
 			this.AddApplicationButton.Click += new System.EventHandler(this.AddApplicationButton_Click);
 			// 
@@ -355,6 +358,7 @@ namespace Zentevo.Voyager.Ppc
 			// 
 			this.RemoveApplicationButton.Location = new System.Drawing.Point(200, 184);
 			this.RemoveApplicationButton.Size = new System.Drawing.Size(24, 20);
+			this.RemoveApplicationButton.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
 			this.RemoveApplicationButton.Text = "-";
 			this.RemoveApplicationButton.Click += new System.EventHandler(this.RemoveApplicationButton_Click);
 			// 
@@ -369,6 +373,7 @@ namespace Zentevo.Voyager.Ppc
 			// 
 			this.UpdateApplicationButton.Location = new System.Drawing.Point(200, 208);
 			this.UpdateApplicationButton.Size = new System.Drawing.Size(24, 20);
+			this.UpdateApplicationButton.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
 			this.UpdateApplicationButton.Text = "=";
 			this.UpdateApplicationButton.Click += new System.EventHandler(this.UpdateApplicationButton_Click);
 			// 

@@ -641,6 +641,7 @@ namespace Zentevo.Voyager.Ppc
 			//
 			this.ToUpperDirectoryButton.Location = new Point(192, 22);
 			this.ToUpperDirectoryButton.Size = new Size(24, 24);
+			this.ToUpperDirectoryButton.Font = new Font("Tahoma", 8F, FontStyle.Regular);
 			this.ToUpperDirectoryButton.Text = "..";
 			this.ToUpperDirectoryButton.Click +=new EventHandler(ToUpperDirectoryButton_Click);
 			//
@@ -654,6 +655,7 @@ namespace Zentevo.Voyager.Ppc
 			//
 			this.ActionButton.Location = new Point(216, 22);
 			this.ActionButton.Size = new Size(24, 24);
+			this.ActionButton.Font = new Font("Tahoma", 8F, FontStyle.Regular);
 			this.ActionButton.Text = "!";
 			this.ActionButton.Click += new EventHandler(ActionButton_Click);
             //

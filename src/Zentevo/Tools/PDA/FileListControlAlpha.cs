@@ -68,7 +68,7 @@ namespace Zentevo.Tools.PDA
 			this.Columns.Add("Size", 100, HorizontalAlignment.Right);
 			this.Columns.Add("Last change", 120, HorizontalAlignment.Left);
 			if(this._showAttrColumn)
-				this.Columns.Add("Attributes", 40, HorizontalAlignment.Left);
+				this.Columns.Add("Attributes", 70, HorizontalAlignment.Left);
 		}
 
 		/// <summary>
