@@ -518,6 +518,14 @@ namespace Zentevo.Voyager.Ppc
 		private void UpdateApplicationButton_Click(object sender, System.EventArgs e)
 		{	// Update
 			if(_currentExecuteWithInfo == null) return;
+			// An empty name would be stored as the end of the list, dropping this entry and the
+			// ones after it.
+			if(FriendlyNameTextBox.Text == string.Empty)
+			{
+				MessageBox.Show("You have to provide a friendly application name",
+					MainForm.APPNAME, MessageBoxButtons.OK, MessageBoxIcon.Stop, MessageBoxDefaultButton.Button1);
+				return;
+			}
 			DialogResult res = MessageBox.Show("Update " + _currentExecuteWithInfo.FriendlyAppName + "?", MainForm.APPNAME, MessageBoxButtons.YesNo,
 				MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 			if(res == DialogResult.Yes)

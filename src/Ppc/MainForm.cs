@@ -985,7 +985,7 @@ namespace Zentevo.Voyager.Ppc
 			{
 				// manual refresh of the current directory: warn-abort ?
 				if(!WarnWindowsDirAbort(this._fileList.CurrentDirectory.ToUpper() == @"\WINDOWS"))
-					this.UrlHistoryComboBox_SelectedValueChanged(null, null);
+					this._fileList.CurrentDirectory = this._fileList.CurrentDirectory;
 			}
             // refresh selected directory item
 			else
@@ -1006,6 +1006,7 @@ namespace Zentevo.Voyager.Ppc
 				PropertiesForm properties = new PropertiesForm(this._fileList.CurrentItem, false);
 				if(Zentevo.Tools.PDA.Dialog.Show(this, properties) == DialogResult.OK)
 					this._fileList.DoRefreshSelected();
+				properties.Dispose();
 			}
 			else
 			{
@@ -1013,6 +1014,7 @@ namespace Zentevo.Voyager.Ppc
 				PropertiesMsForm properties = new PropertiesMsForm(this._fileList);
 				if(Zentevo.Tools.PDA.Dialog.Show(this, properties) == DialogResult.OK)
 					this._fileList.DoRefreshSelected();
+				properties.Dispose();
 			}
 		}
 
@@ -1032,6 +1034,7 @@ namespace Zentevo.Voyager.Ppc
 				this._doubleClick4Execute = options_form.DoubleClick4Execute;
 				this._favoritesFolder = options_form.FavoritesFolder;
 			}			
+			options_form.Dispose();
 		}
 
 		private void RenameMenuItem_Click(object sender, EventArgs e)
@@ -1395,6 +1398,7 @@ namespace Zentevo.Voyager.Ppc
 			PasswordForm _passwordDialog = new PasswordForm(this, this._password);
 			if(_passwordDialog.ShowDialog() == DialogResult.OK)
 				this._password = _passwordDialog.Password;
+			_passwordDialog.Dispose();
 		}
 
 		private void ClearPasswordMenuItem_Click(object sender, EventArgs e)

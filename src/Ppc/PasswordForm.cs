@@ -164,10 +164,10 @@ namespace Zentevo.Voyager.Ppc
 		private void PasswordForm_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
 		{
 			Graphics g = e.Graphics;
-			Pen blackPen = new Pen(Color.Black);
 			// Subtracting 1 keeps the border inside the form, which has no border style of its
 			// own.
-			g.DrawRectangle(blackPen, 0, 0, this.Width - 1, this.Height - 1);
+			using(Pen blackPen = new Pen(Color.Black))
+				g.DrawRectangle(blackPen, 0, 0, this.Width - 1, this.Height - 1);
 		}
 	}
 }

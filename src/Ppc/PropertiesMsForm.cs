@@ -38,6 +38,7 @@ namespace Zentevo.Voyager.Ppc
 			public int countSystem = 0;
 			public int countHidden = 0;
 			public int countEncrypted = 0;
+			public int countStorage = 0;
 		}
 
 		private enum Action
@@ -104,6 +105,7 @@ namespace Zentevo.Voyager.Ppc
 			SystemAttributeCheckBox.CheckState = CalcCheckState(_fileInfos.countSystem);
 			HiddenAttributeCheckBox.CheckState = CalcCheckState(_fileInfos.countHidden);
 			EncryptedCheckBox.CheckState = CalcCheckState(_fileInfos.countEncrypted);
+			StorageCheckBox.CheckState = CalcCheckState(_fileInfos.countStorage);
 		}
 
 		private void InitializeComponent()
@@ -316,7 +318,7 @@ namespace Zentevo.Voyager.Ppc
 			if((fi.Attributes & System.IO.FileAttributes.System) != 0) _fileInfos.countSystem ++;
 			if((fi.Attributes & System.IO.FileAttributes.Hidden) != 0) _fileInfos.countHidden ++;
 			if((fi.Attributes & System.IO.FileAttributes.Directory) == 0 && Zentevo.Tools.CCrryyppttoo.CCrryyppttoo.IsEncrypted(filename)) _fileInfos.countEncrypted ++;
-			StorageCheckBox.Checked = File.DeviceSpecificFileStore(filename);
+			if(File.DeviceSpecificFileStore(filename)) _fileInfos.countStorage ++;
 		}
 
 		private void ApplyAttribute(ref FileInfo fileInfo, ref CheckBox checkbox, FileAttributes attr)

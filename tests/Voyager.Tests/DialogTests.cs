@@ -119,15 +119,17 @@ namespace Zentevo.Voyager.Tests
 					"Really add Marker?", "Application list already contains Marker!" }, seen);
 				Assert.False(File.Exists(unix + "/marker"));
 
-				// a new dialog lists it; "=" renames it; closing starts it with the quoted file
+				// a new dialog lists it; "=" refuses an empty name, then renames it; closing starts it with the quoted file
 				seen = open(form =>
 				{
+					Get<TextBox>(form, "FriendlyNameTextBox").Text = string.Empty;
+					Press(form, "UpdateApplicationButton");
 					Get<TextBox>(form, "FriendlyNameTextBox").Text = "Runner";
 					Press(form, "UpdateApplicationButton");
 					form.Close();
-				}, new[] { Modal.Result(DialogResult.Yes) });
+				}, new[] { Modal.Result(DialogResult.OK), Modal.Result(DialogResult.Yes) });
 				Assert.Equal(new[] { "Marker" }, listed);
-				Assert.Equal(new[] { "Execute With", "Update Marker?" }, seen);
+				Assert.Equal(new[] { "Execute With", "You have to provide a friendly application name", "Update Marker?" }, seen);
 				for(int wait = 0; wait < 50 && !File.Exists(unix + "/marker"); wait++)
 					Thread.Sleep(100);
 				Assert.Equal("1:" + item, File.ReadAllText(unix + "/marker"));
