@@ -1380,7 +1380,7 @@ namespace Zentevo.Voyager.Ppc
 					MessageBoxDefaultButton.Button1);
 			}
 			// Just message box and no errorhandling (bad password)
-			else if(result == 12)
+			else if(result == CCrryyppttoo.WRONGPASSWORD)
 				MessageBox.Show(
 					"Wrong password!",
 					APPNAME,

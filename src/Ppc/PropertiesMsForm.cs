@@ -321,7 +321,7 @@ namespace Zentevo.Voyager.Ppc
 			if(File.DeviceSpecificFileStore(filename)) _fileInfos.countStorage ++;
 		}
 
-		private void ApplyAttribute(ref FileInfo fileInfo, ref CheckBox checkbox, FileAttributes attr)
+		private void ApplyAttribute(FileInfo fileInfo, CheckBox checkbox, FileAttributes attr)
 		{
 			if(checkbox.CheckState == CheckState.Indeterminate) return;
 			if(checkbox.CheckState == CheckState.Checked)
@@ -339,10 +339,10 @@ namespace Zentevo.Voyager.Ppc
 		private void Apply(string filename)
 		{
 			System.IO.FileInfo fi = new System.IO.FileInfo(filename);
-			ApplyAttribute(ref fi, ref ReadOnlyAttributeCheckBox, FileAttributes.ReadOnly);
-			ApplyAttribute(ref fi, ref ArchiveAttributeCheckBox, FileAttributes.Archive);
-			ApplyAttribute(ref fi, ref SystemAttributeCheckBox, FileAttributes.System);
-			ApplyAttribute(ref fi, ref HiddenAttributeCheckBox, FileAttributes.Hidden);
+			ApplyAttribute(fi, ReadOnlyAttributeCheckBox, FileAttributes.ReadOnly);
+			ApplyAttribute(fi, ArchiveAttributeCheckBox, FileAttributes.Archive);
+			ApplyAttribute(fi, SystemAttributeCheckBox, FileAttributes.System);
+			ApplyAttribute(fi, HiddenAttributeCheckBox, FileAttributes.Hidden);
 		}
 
 		private void CancelMenuItem_Click(object sender, System.EventArgs e)

@@ -25,7 +25,7 @@ namespace Zentevo.Tools.CCrryyppttoo
 		private const int ITERATIONS = 10000;
 		// Win32 codes: ERROR_INVALID_ACCESS stands for a wrong password, ERROR_INVALID_DATA for a
 		// file that is not encrypted or whose ciphertext is damaged.
-		private const int WRONGPASSWORD = 12;
+		public const int WRONGPASSWORD = 12;
 		private const int INVALIDDATA = 13;
 		private static readonly byte[] s_magic = Encoding.ASCII.GetBytes("CCRYPTO\0");
 
